@@ -1,0 +1,15 @@
+using UnityEngine;
+
+[System.Serializable]
+public class HitEffect
+{
+    public string hitName;
+    public GameObject hitPrefab;
+}
+
+public class HittEffectInfo
+{
+    public string hitName;
+    public Vector3 position;
+    public Quaternion rotation;
+}
