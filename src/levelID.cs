@@ -20,4 +20,14 @@ public class levelID : MonoBehaviour {
             unlockImage.SetActive(false);
         }
 	}
+    public void OnClick()
+    {
+        // A locked level does nothing; after an open one, the menu comes back on the level selector.
+        if (isLocked == 1)
+        {
+            ManagingScript.LevelLoaded = levelId;
+            SettingControllerScript.isLevelSelector = true;
+            Application.LoadLevel(1);
+        }
+    }
 }
