@@ -37,9 +37,8 @@ public class TimeController : MonoBehaviour
 		yield return new WaitForSeconds(1);
 		time--;
 		int x = time / 60;
-		// Seconds are not zero-padded, so 125 shows as 2:5.
 		int y = time % 60;
-		timeRemaining.text = x+":"+y+"";
+		timeRemaining.text = x+":"+y.ToString ("00");
 		if (time > 0) {
 			StartCoroutine (waitforSec ());
 		} else {
