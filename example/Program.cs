@@ -43,15 +43,10 @@ public static class Program
     // A UI button: the public method of the script that has it, with an int or an object as argument.
     static void Click(GameObject target, string method, string argument)
     {
-        foreach (var script in target.GetComponents<MonoBehaviour>())
-        {
-            var found = script.GetType().GetMethod(method);
-            if (found == null) continue;
-            var arguments = argument == null ? null : new object[] { int.TryParse(argument, out int number) ? number : Find(argument) };
-            found.Invoke(script, arguments);
-            return;
-        }
-        throw new Exception("no method " + method + " on " + target.name);
+        var script = target.GetComponents<MonoBehaviour>().FirstOrDefault(s => s.GetType().GetMethod(method) != null)
+            ?? throw new Exception("no method " + method + " on " + target.name);
+        var arguments = argument == null ? null : new object[] { int.TryParse(argument, out int number) ? number : Find(argument) };
+        script.GetType().GetMethod(method).Invoke(script, arguments);
     }
 
     public static GameObject Find(string path)

@@ -8,6 +8,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
+#pragma warning disable CS0660, CS0661
     public class Object
     {
         public string name;
@@ -16,8 +17,6 @@ namespace UnityEngine
         static Object Alive(Object obj) => obj is { destroyed: false } ? obj : null;
         public static bool operator ==(Object a, Object b) => ReferenceEquals(Alive(a), Alive(b));
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public override bool Equals(object other) => base.Equals(other);
-        public override int GetHashCode() => base.GetHashCode();
 
         // Effects are art: the copy keeps only the name, position and rotation.
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
@@ -38,7 +37,7 @@ namespace UnityEngine
     {
         public string tag;
         public readonly Transform transform;
-        readonly List<Component> components = new List<Component>();
+        readonly List<Component> components = new();
         public bool activeSelf { get; private set; } = true;
         public bool activeInHierarchy => activeSelf && !destroyed && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
 
@@ -145,13 +144,13 @@ namespace UnityEngine
 
     public static class Random
     {
-        static readonly System.Random source = new System.Random();
+        static readonly System.Random source = new();
         public static int Range(int min, int max) => source.Next(min, max);
     }
 
     public static class PlayerPrefs
     {
-        static readonly Dictionary<string, int> saved = new Dictionary<string, int>();
+        static readonly Dictionary<string, int> saved = new();
         public static int GetInt(string key, int defaultValue = 0) => saved.GetValueOrDefault(key, defaultValue);
         public static void SetInt(string key, int value) => saved[key] = value;
         public static void DeleteAll() => saved.Clear();
@@ -170,17 +169,17 @@ namespace UnityEngine
         public static void LoadLevel(int index) => Engine.Load(index);
     }
 
-    // Not Unity's: the engine's part that the host drives. Frames of 0.1 s in scaled time.
+    // Not Unity's: the frame loop that the host drives.
     public static class Engine
     {
         class Routine { public MonoBehaviour owner; public IEnumerator body; public decimal until; }
 
         public static Action<int> loader;
-        public static readonly List<GameObject> objects = new List<GameObject>();
-        public static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
+        public static readonly List<GameObject> objects = new();
+        public static readonly HashSet<KeyCode> held = new();
         internal static decimal time;
-        internal static readonly List<(decimal at, GameObject target)> destroys = new List<(decimal, GameObject)>();
-        static readonly List<Routine> routines = new List<Routine>();
+        internal static readonly List<(decimal at, GameObject target)> destroys = new();
+        static readonly List<Routine> routines = new();
 
         public static void Run(float seconds)
         {
@@ -188,9 +187,9 @@ namespace UnityEngine
             {
                 time += 0.1m * (decimal)Time.timeScale;
                 Sync(objects);
-                foreach (var script in Scripts())
+                foreach (var script in Scripts(objects))
                     if (script.running && !script.started) { script.started = true; script.Call("Start"); }
-                foreach (var script in Scripts())
+                foreach (var script in Scripts(objects))
                     if (script.running) script.Call("Update");
                 held.Clear();
                 foreach (var routine in routines.ToList())
@@ -212,12 +211,9 @@ namespace UnityEngine
             loader(scene);
         }
 
-        internal static void Sync(IEnumerable<GameObject> gameObjects)
-        {
-            foreach (var script in gameObjects.ToList().SelectMany(g => g.GetComponents<Behaviour>())) script.Sync();
-        }
+        internal static void Sync(IEnumerable<GameObject> gameObjects) => Scripts(gameObjects).ForEach(script => script.Sync());
 
-        static List<Behaviour> Scripts() => objects.ToList().SelectMany(g => g.GetComponents<Behaviour>()).ToList();
+        static List<Behaviour> Scripts(IEnumerable<GameObject> gameObjects) => gameObjects.ToList().SelectMany(g => g.GetComponents<Behaviour>()).ToList();
 
         static void Kill(List<GameObject> doomed)
         {
