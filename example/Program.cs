@@ -32,7 +32,7 @@ public static class Program
             case "destroy": GameObject.Destroy(Find(words[1])); break;
             case "hit":
                 var target = Find(words[1]);
-                target.GetComponent<vHitDamageParticle>().TriggerHitParticle(new HittEffectInfo
+                target.GetComponent<vHitDamageParticle>().TriggerHitParticle(new HitEffectInfo
                     { hitName = words.ElementAtOrDefault(2), position = target.transform.position, rotation = target.transform.rotation });
                 break;
             case "look": Console.Write(Look()); break;

@@ -7,7 +7,7 @@ public class HitEffect
     public GameObject hitPrefab;
 }
 
-public class HittEffectInfo
+public class HitEffectInfo
 {
     public string hitName;
     public Vector3 position;

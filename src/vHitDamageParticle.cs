@@ -10,7 +10,7 @@ public class vHitDamageParticle : MonoBehaviour
     {
     }
 
-    public void TriggerHitParticle(HittEffectInfo hitEffectInfo)
+    public void TriggerHitParticle(HitEffectInfo hitEffectInfo)
     {
         if (string.IsNullOrEmpty(hitEffectInfo.hitName))
         {
