@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class EnemyDestroy : MonoBehaviour {
 
-    GameObject character;
+    GameObject healthUI;
     bool isDestroying;
     /// <summary>
     /// Static, so shared by every enemy.
@@ -13,7 +13,7 @@ public class EnemyDestroy : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 
-        character = transform.FindChild("enemyHealthUI").gameObject;
+        healthUI = transform.FindChild("enemyHealthUI").gameObject;
         print("ispunching " + isPunchingBag);
 	}
 	
@@ -21,7 +21,7 @@ public class EnemyDestroy : MonoBehaviour {
 	void Update () {
         // Unity reports the destroyed health UI as null; the flag makes removal get scheduled only
         // once.
-        if (!isDestroying && character == null)
+        if (!isDestroying && healthUI == null)
             {
                 isDestroying = true;
                 if (isPunchingBag)
