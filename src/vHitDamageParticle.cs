@@ -6,31 +6,27 @@ public class vHitDamageParticle : MonoBehaviour
     public GameObject defaultHitEffect;
     public List<HitEffect> customHitEffects = new List<HitEffect>();
 
-    public vHitDamageParticle()
-    {
-    }
-
     public void TriggerHitParticle(HitEffectInfo hitEffectInfo)
     {
         if (string.IsNullOrEmpty(hitEffectInfo.hitName))
         {
             if (defaultHitEffect != null)
             {
-                Object.Instantiate(defaultHitEffect, hitEffectInfo.position, hitEffectInfo.rotation);
+                Instantiate(defaultHitEffect, hitEffectInfo.position, hitEffectInfo.rotation);
             }
         }
         else
         {
             // The first entry whose name matches and whose prefab is set wins; an entry without a
             // prefab is passed over.
-            HitEffect obj = customHitEffects.Find((HitEffect effect) => effect.hitName.Equals(hitEffectInfo.hitName) && effect.hitPrefab != null);
-            if (obj != null)
+            HitEffect customHitEffect = customHitEffects.Find(effect => effect.hitName.Equals(hitEffectInfo.hitName) && effect.hitPrefab != null);
+            if (customHitEffect != null)
             {
-                Object.Instantiate(obj.hitPrefab, hitEffectInfo.position, hitEffectInfo.rotation);
+                Instantiate(customHitEffect.hitPrefab, hitEffectInfo.position, hitEffectInfo.rotation);
             }
             else if (defaultHitEffect != null)
             {
-                Object.Instantiate(defaultHitEffect, hitEffectInfo.position, hitEffectInfo.rotation);
+                Instantiate(defaultHitEffect, hitEffectInfo.position, hitEffectInfo.rotation);
             }
         }
         // Checks this object's own tag, and runs even when no effect was spawned.
