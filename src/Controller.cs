@@ -68,7 +68,7 @@ public class Controller : MonoBehaviour
 			}
 			// Level 1 has no enemy win. TimeController clears it when the timer runs out.
 			if (ManagingScript.LevelLoaded != 1) {
-				EnemyCount.text = EnemyHandler.EnemyCount + ("");
+				EnemyCount.text = EnemyHandler.EnemyCount + "";
 				// Update still runs at time scale 0, so isNext keeps the reward from being added
 				// every frame.
 				if (EnemyHandler.EnemyCount == 0 && isNext == false) {

@@ -49,7 +49,7 @@ public class TimeController : MonoBehaviour
 				ManagingScript.lastLevelCompleted = true;
 				ManagingScript.onLevelCleared ();
 
-				ManagingScript.Amount+=TimeController.totalEarning;
+				ManagingScript.Amount+=totalEarning;
 				ManagingScript.SetAmount (ManagingScript.Amount); 
 				ManagingScript.levelCleared = true;
 
